@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class Loader : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Invoke looks the method up by name, so renaming laod silently stops the load.
+        Invoke("laod",5f);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    void laod()
+    {
+        SceneManager.LoadScene("sample");
+    }
+}
