@@ -90,17 +90,16 @@ public class Multiplayer : MonoBehaviour
 	 {
 		CounterText.text = "" + (int) counter;
 	 }
-	CounterText.text = "" + (int)counter;
 
 	
-	if (counter <= 1)
+	if (counter <= 1 && counter > 0)
 	{
 		CounterText.text = "Go";
 		Invoke("DisableText", 1);
 		counter = 0;
 	}
 	
-	if ( counter < 0){
+	if ( counter < -1){
 		CounterText.enabled = false;
 	}
 		

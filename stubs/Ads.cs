@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public static class AppLovin
 {
     public static void SetSdkKey(string sdkKey) { }
-    public static void InitializeSdk() => Console.WriteLine("AppLovin: initialized");
+    public static void InitializeSdk() { }
 }
 
 public class MoPubBase
@@ -28,7 +28,7 @@ public class MoPubAndroid : MoPubBase
 {
     internal static readonly HashSet<string> loaded = new();
 
-    public static void InitializeSdk(SdkConfiguration sdkConfiguration) => Console.WriteLine("MoPub: initialized");
+    public static void InitializeSdk(SdkConfiguration sdkConfiguration) { }
     public static void LoadBannerPluginsForAdUnits(string[] bannerAdUnitIds) { }
     public static void LoadInterstitialPluginsForAdUnits(string[] interstitialAdUnitIds) { }
     public static void LoadRewardedVideoPluginsForAdUnits(string[] rewardedVideoAdUnitIds) { }
