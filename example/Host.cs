@@ -71,9 +71,9 @@ static class Host
         return made;
     }
 
-    /// <summary>Sets a field that the scene file would fill in, private ones too.</summary>
+    /// <summary>Sets a private field that the scene file would fill in.</summary>
     static void Set(object script, string field, object value) =>
-        script.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(script, value);
+        script.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(script, value);
 
     static void Build(string scene)
     {
