@@ -126,17 +126,17 @@ public class Multiplayer : MonoBehaviour
 		 Ai[currentcar].GetComponent<RCC_CarControllerV3>().handbrakeInput = 0.1f;
 
            Ai[currentcar].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX;
-                Ai[currentcar].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationZ;
-                Ai[currentcar].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
+                Ai[currentcar].GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotationZ;
+                Ai[currentcar].GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionZ;
 	}
 	
 	if(playerreach == true) {
 		
 		 Player[PlayerPrefs.GetInt("car")].GetComponent<RCC_CarControllerV3>().handbrakeInput = 0.1f;
 		 Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
-                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
-                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX;
-                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationZ;
+                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionY;
+                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotationX;
+                Player[PlayerPrefs.GetInt("car")].GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotationZ;
                 
 	}
 	

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.RigidbodyConstraints;
 using N = System.Numerics;
 
 // The engine stand-in keeps static state, so all tests stay in this one class and run one at a time.
@@ -19,6 +20,8 @@ public class JobTests
     static bool On(string name) => Host.Find(name).activeSelf;
 
     static float Handbrake(string car) => Host.Find(car).GetComponent<RCC_CarControllerV3>().handbrakeInput;
+
+    static RigidbodyConstraints Held(string car) => Host.Find(car).GetComponent<Rigidbody>().constraints;
 
     static void Race(int car, int track)
     {
@@ -114,7 +117,7 @@ public class JobTests
         Assert.Equal(1, PlayerPrefs.GetInt("multilevel2"));
         Assert.Null(camera.GetComponent<RCC_Camera>().playerCar);
         Assert.Equal((pose.position, pose.rotation), (camera.position, camera.rotation));
-        Assert.Equal(0.1f, Handbrake("Car1"));
+        Assert.Equal((0.1f, FreezePositionY | FreezePositionZ | FreezeRotationX | FreezeRotationZ), (Handbrake("Car1"), Held("Car1")));
         Host.Find("CompletePanel").SetActive(false);
         Run("wait 3");
         Assert.False(On("CompletePanel") || On("Hud"));
@@ -128,7 +131,7 @@ public class JobTests
         Race(1, 1);
         Multiplayer.AiReached = true;
         Run("wait 0.1");
-        Assert.Equal(0.1f, Handbrake("Opponent1"));
+        Assert.Equal((0.1f, FreezeRotationX | FreezeRotationZ | FreezePositionZ), (Handbrake("Opponent1"), Held("Opponent1")));
     }
 
     [Fact]
