@@ -40,10 +40,12 @@ public class aeromove : MonoBehaviour
     }
     private void OnTriggerExit(Collider col)
     {
-
-      camera.SetActive(false);
-      maincame.SetActive(true);
-      Time.timeScale = 1;
+      if (col.gameObject.tag == "Player")
+      {
+        camera.SetActive(false);
+        maincame.SetActive(true);
+        Time.timeScale = 1;
+      }
 
     }
   }
