@@ -5,8 +5,8 @@ public class Loader : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Invoke looks the method up by name, so renaming laod silently stops the load.
-        Invoke("laod",5f);
+        // Invoke looks the method up by name, so renaming Load silently stops the load.
+        Invoke("Load",5f);
     }
 
     // Update is called once per frame
@@ -14,7 +14,7 @@ public class Loader : MonoBehaviour
     {
         
     }
-    void laod()
+    void Load()
     {
         SceneManager.LoadScene("sample");
     }
